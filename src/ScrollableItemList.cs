@@ -1,0 +1,139 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+
+internal partial class ScrollableItemList : System.Windows.Forms.Control
+{
+    private System.Drawing.Bitmap doubleBuffer;
+    private VScrollBar scroll;
+    private int linewidth = -1;
+    private int lineheight = -1;
+    private ArrayList items;
+	private EventHandler KeyUp;
+
+    public ScrollableItemList()
+    {
+        // Create the scroll bar, control is parenting
+        scroll = new VScrollBar();
+        // The control parents the scroll bar so that it is drawn and laid out inside the list.
+        scroll.Parent = this;
+        scroll.Visible = false;
+        scroll.SmallChange = 1;
+		scroll.ValueChanged += new EventHandler(scroll_ValueChanged);
+        // Create the collection
+        items = new ArrayList();
+    }
+
+    protected override void OnMouseDown(MouseEventArgs e)
+    {
+        // Compute the line clicked on
+		int line = scroll.Value + e.Y / LineHeight;
+	    scroll_ValueChanged(line);
+        Refresh();	
+ 
+    }
+
+    protected override void OnClick(EventArgs e)
+    {
+        // Make sure the control has focus when clicked.
+        Focus();
+        base.OnClick(e);
+    }
+
+    protected override void OnKeyDown(KeyEventArgs e)
+    {
+        switch(e.KeyCode){
+            case Keys.Down:
+                // Stops at scroll.Maximum, which OnResize sets to the last item index, so the
+                // cursor never moves past the final item.
+                if (CurrentLine < scroll.Maximum)
+                {
+                    // Push with the down arrow
+					int line = CurrentLine + 1;
+					scroll_ValueChanged(line);
+                    SetCurrentLine(line);
+                    Refresh();
+
+                }
+                break;
+            case Keys.Up:
+				// Stops at scroll.Minimum so the cursor never moves above the first item.
+				if (CurrentLine > scroll.Minimum)
+                {
+                    // Pull with the up arrow
+                    int line = CurrentLine - 1;
+					scroll_ValueChanged(line);
+                    SetCurrentLine(line);
+					Refresh();
+                }
+                break;
+
+            case Keys.PageDown:
+                // Clamped so a page jump near the end lands on the last item instead of past it.
+                scroll_ValueChanged(Math.Min(scroll.Maximum, CurrentLine + LinesPerPage));
+                SetCurrentLine(CurrentLine);
+                Refresh();
+                break;
+
+            case Keys.PageUp:
+                scroll_ValueChanged(Math.Max(scroll.Minimum, CurrentLine - LinesPerPage));
+                SetCurrentLine(CurrentLine);
+                Refresh();
+                break;
+
+            case Keys.End:
+                // With an empty list this passes -1.
+                scroll_ValueChanged(items.Count - 1);
+                SetCurrentLine(CurrentLine);
+                Refresh();
+                break;
+
+            case Keys.Home:
+				scroll_ValueChanged(0);
+                SetCurrentLine(CurrentLine);
+                Refresh();
+                break;
+           
+        }
+       
+        // The base call still runs for every key, so handled arrow keys also reach other KeyDown
+        // listeners.
+        base.OnKeyDown(e);
+    }
+
+    protected override void OnResize(EventArgs e)
+    {
+        // Resize the control, repositioning the scroll bar and
+        // computing the new visible lines
+        Size size = ClientSize;
+        // This local hides the LinesPerPage property for the rest of this method.
+        int LinesPerPage = size.Height / LineHeight ;
+        scroll.Bounds = new Rectangle(
+            ClientSize.Width - 20, 0, 20, ClientSize.Height
+            );
+
+        // The scroll bar appears only when there are more items than whole lines fit; for example
+        // 5 lines per page and 6 items shows it.
+        if (items.Count > LinesPerPage)
+        {
+            scroll.Visible = true;
+            // Need a scroll bar, reduce width to client area, 
+            // adjust the size by -1 so it doesn't touch the border
+            scroll.LargeChange = LinesPerPage;
+            // The bitmap is 20 pixels narrower for the scroll bar and 1 pixel smaller so it
+            // doesn't touch the border; the height loses 2 because painting draws it at offset
+            // 1,1.
+            doubleBuffer = new Bitmap(ClientSize.Width - 20 - 1, ClientSize.Height - 2);
+        }
+        else
+        {
+            scroll.Visible = false;
+            scroll.LargeChange = items.Count;
+            doubleBuffer = new Bitmap(ClientSize.Width - 1, ClientSize.Height - 2);
+        }
+
+        // Maximum is the last item index; an empty list gives -1.
+        scroll.Maximum = items.Count - 1;
+    }
+}
