@@ -12,4 +12,47 @@ public sealed class FriendItem
     /// </summary>
     private bool _Selected = true;
     private string upic = string.Empty;
+
+    public BookSync.SyncBookFriend GetFriend()
+    {
+        return _Friend;
+    }
+
+    public void SetFriend(BookSync.SyncBookFriend friend)
+    {
+        _Friend = friend;
+    }
+
+    /// <summary>
+    /// The friend's square picture; a placeholder until it has loaded.
+    /// </summary>
+    public Image Image
+    {
+        get { return _Image ?? Resources2.NoPicture; }
+        set { _Image = value; }
+    }
+
+    /// <summary>
+    /// The matched contact's own picture; a placeholder where it has none.
+    /// </summary>
+    public Image BigImage
+    {
+        get { return _BigImage ?? Resources2.NoAvatar; }
+        set { _BigImage = value; }
+    }
+
+    public bool Selected
+    {
+        get { return _Selected; }
+        set { _Selected = value; }
+    }
+
+    /// <summary>
+    /// The matched contact's name.
+    /// </summary>
+    public string User_Name
+    {
+        get { return upic; }
+        set { upic = value; }
+    }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 using BookSync;
@@ -9,11 +10,8 @@ internal sealed class FriendListView : ScrollableItemList
     
     public FriendListView(){
 
-        Graphics g = CreateGraphics();
         // A fixed 36 pixel row fits the 33 pixel image column plus the divider line at ypos + 33.
         LineHeight = 36;
-
-        g.Dispose();
     }
 
     protected override void OnPaint(PaintEventArgs paintEventArgs)
@@ -29,9 +27,8 @@ internal sealed class FriendListView : ScrollableItemList
         
         // Draw the visible portion of the list
         int ypos = 0;
-        // Draws a full page starting at the scroll position; this relies on Items holding at least
-        // Value + LinesPerPage entries.
-        for (int i = ListScrollBar.Value; i < ListScrollBar.Value + LinesPerPage; i++)
+        // Draws a page starting at the scroll position, or up to the last item where that comes first.
+        for (int i = ListScrollBar.Value; i < Math.Min(Items.Count, ListScrollBar.Value + LinesPerPage); i++)
         {
             g.DrawImage(
                 ((FriendItem)this.Items[i]).Image,

@@ -1,9 +1,15 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Xml.Serialization;
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml.XPath;
 
+
+public enum FetchMode
+{
+    GET
+}
 
 /// <summary>
 /// Holds one request, its response and a header list; the static members are shared by every
@@ -69,6 +75,34 @@ public sealed class HttpFetcher
 
     #endregion      
 
+    #region Requests
+
+    /// <summary>
+    /// Sends the request and reads the whole response, which GetResponseStream then gives out.
+    /// </summary>
+    public void Request(string url, FetchMode mode)
+    {
+        request = (HttpWebRequest)WebRequest.Create(url);
+        request.Method = mode.ToString();
+        request.Proxy = Proxy;
+        responseBuffer = new ResponseBuffer();
+        using (WebResponse response = request.GetResponse())
+        using (Stream stream = response.GetResponseStream())
+        {
+            responseBuffer.Read(stream);
+        }
+    }
+
+    /// <summary>
+    /// A stream over the response that the last Request read.
+    /// </summary>
+    public Stream GetResponseStream()
+    {
+        return responseBuffer.Open();
+    }
+
+    #endregion
+
     #region Nested Types
 
     private sealed class HeaderList
@@ -112,6 +146,18 @@ public sealed class HttpFetcher
 
         public ResponseBuffer()
         {
+        }
+
+        public void Read(Stream stream)
+        {
+            MemoryStream copy = new MemoryStream();
+            stream.CopyTo(copy);
+            data = copy.ToArray();
+        }
+
+        public Stream Open()
+        {
+            return new MemoryStream(data);
         }
     }
 

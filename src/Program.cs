@@ -52,6 +52,8 @@ static class Program
         {
             try
             {
+                // As on the phone, an exception in a form's handler leaves Application.Run.
+                Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
                 Application.Run(new BookSync.Loading());
             }
             catch (Exception excptn)
@@ -94,6 +96,66 @@ static class Program
             }
         }
         return image;
+    }
+
+    /// <summary>
+    /// Sets a friend's big picture on the contact and stores the contact. The picture is taken
+    /// from the Pics folder beside the program, where it is downloaded first when it is missing.
+    /// </summary>
+    /// <returns>false when the picture could not be had; the contact is then left as it was</returns>
+    internal static bool SetBigPicture(Contact contact, string picBigUrl)
+    {
+        //Create the right URI for the Pics Folder, 1 part OS Assembly first
+
+        Uri setBaseDir = new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+        // Pictures are cached in a Pics folder next to the executable.
+        string sBasePath = Path.Combine(Path.GetDirectoryName(setBaseDir.LocalPath), "Pics\\");
+
+        if (!Directory.Exists(sBasePath))
+        {
+            Directory.CreateDirectory(sBasePath);
+        }
+
+        //Variables
+        string[] sPicName = picBigUrl.Split('/');
+        // The file name is the last path segment of the picture URL, and
+        // cached files are found by this name.
+        string sPicShortName = Path.GetFileName(sPicName[sPicName.Length - 1]);
+        // Empty, "." or ".." names would point at the folder itself or its
+        // parent, so such friends are skipped.
+        if (sPicShortName.Length == 0 || sPicShortName == "." || sPicShortName == "..")
+        {
+            return false;
+        }
+        string sPicPath = Path.Combine(sBasePath, sPicShortName);
+
+        //Check if already exists, then if not, download it
+        if (!File.Exists(sPicPath))
+        {
+            // A failed download skips only this contact; the rest of the
+            // sync continues.
+            Image bigpic = GetImageFromURL(picBigUrl);
+            if (bigpic == null)
+            {
+                return false;
+            }
+
+            // The file is written only after the image has downloaded, so
+            // a failed download leaves no empty cache file.
+            using (StreamWriter sw = new StreamWriter(sPicPath))
+            {
+                //Save the Image as JPG
+                bigpic.Save(sw.BaseStream, System.Drawing.Imaging.ImageFormat.Jpeg);
+
+            }
+        }
+
+        //Finally! Set the Pic
+        contact.SetPicture(sPicPath);
+        // SetPicture changes only the in-memory contact; Update stores it
+        // on the phone.
+        contact.Update();
+        return true;
     }
 
     /// <summary>
@@ -168,17 +230,6 @@ static class Program
                 }
 
 
-                //Create the right URI for the Pics Folder, 1 part OS Assembly first
-
-                Uri setBaseDir = new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-                // Pictures are cached in a Pics folder next to the executable.
-                string sBasePath = Path.Combine(Path.GetDirectoryName(setBaseDir.LocalPath), "Pics\\");
-
-                if (!Directory.Exists(sBasePath))
-                {
-                    Directory.CreateDirectory(sBasePath);
-                }
-
                 //run the loop if and only if the contact has get the pic retreived from sbooksync
                 foreach (SyncBookFriend sbf in settings.Friends)
                 {
@@ -195,46 +246,7 @@ static class Program
                             {
                                 //Proceed only if is the right card...
 
-                                //Variables
-                                string[] sPicName = sbf.Pic_Big.Split('/');
-                                // The file name is the last path segment of the picture URL, and
-                                // cached files are found by this name.
-                                string sPicShortName = Path.GetFileName(sPicName[sPicName.Length - 1]);
-                                // Empty, "." or ".." names would point at the folder itself or its
-                                // parent, so such friends are skipped.
-                                if (sPicShortName.Length == 0 || sPicShortName == "." || sPicShortName == "..")
-                                {
-                                    continue;
-                                }
-                                string sPicPath = Path.Combine(sBasePath, sPicShortName);
-
-                                //Check if already exists, then if not, download it
-                                if (!File.Exists(sPicPath))
-                                {
-                                    // A failed download skips only this contact; the rest of the
-                                    // sync continues.
-                                    Image bigpic = GetImageFromURL(sbf.Pic_Big);
-                                    if (bigpic == null)
-                                    {
-                                        continue;
-                                    }
-
-                                    // The file is written only after the image has downloaded, so
-                                    // a failed download leaves no empty cache file.
-                                    using (StreamWriter sw = new StreamWriter(sPicPath))
-                                    {
-                                        //Save the Image as JPG
-                                        bigpic.Save(sw.BaseStream, System.Drawing.Imaging.ImageFormat.Jpeg);
-
-                                    }
-                                }
-
-                                //Finally! Set the Pic
-                                contact.SetPicture(sPicPath);
-                                // SetPicture changes only the in-memory contact; Update stores it
-                                // on the phone.
-                                contact.Update();
-
+                                SetBigPicture(contact, sbf.Pic_Big);
                             }
                         }
                     }

@@ -133,7 +133,8 @@ internal partial class ScrollableItemList : System.Windows.Forms.Control
             doubleBuffer = new Bitmap(ClientSize.Width - 1, ClientSize.Height - 2);
         }
 
-        // Maximum is the last item index; an empty list gives -1.
-        scroll.Maximum = items.Count - 1;
+        // Maximum is the last item index, and 0 for an empty list: -1 would pull Minimum and Value
+        // down to -1 as well, and the list would then be painted and tapped from line -1.
+        scroll.Maximum = Math.Max(0, items.Count - 1);
     }
 }

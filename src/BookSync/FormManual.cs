@@ -213,32 +213,8 @@ namespace BookSync
                 // The friend's old contact is released by this overwrite.
                 selectedFriend.MatchedPhoneId = selectedContact.ContactId;
 
-                if (!SyncClient.bookIds.Contains(selectedFriend.Id))
-                {
-                    SyncClient.bookIds.Add(selectedFriend.Id);
-                }
-
                 ProfileAssets contact = SyncClient.GetSessions()[selectedContact.ContactId];
-
-                // The name is flagged for update when the contact has no name or it differs from
-                // the friend's name.
-                if (contact.FullName.Length == 0 || contact.FullName != selectedFriend.Name)
-                {
-                    if (!SyncClient.tagNames.Contains(selectedFriend.Id))
-                    {
-                        SyncClient.tagNames.Add(selectedFriend.Id);
-                    }
-                }
-
-                // The birthday is flagged when the contact has none or the friend's birthday does
-                // not contain it.
-                if (contact.Birthday.Length == 0 || !selectedFriend.Birthday.Contains(contact.Birthday))
-                {
-                    if (!SyncClient.pendingUploads.Contains(selectedFriend.Id))
-                    {
-                        SyncClient.pendingUploads.Add(selectedFriend.Id);
-                    }
-                }
+                SyncClient.AddPendingUpdates(selectedFriend, contact);
 
                 if (!chkHideMatches.Checked)
                 {

@@ -27,7 +27,7 @@ namespace BookSync
         private void FormToSync_Load(object sender, EventArgs e)
         {
             box.Width = Screen.PrimaryScreen.Bounds.Width;
-            box.SetItemWidth(Screen.PrimaryScreen.Bounds.Width);
+            box.ItemWidth = Screen.PrimaryScreen.Bounds.Width;
             _settings = SBSettings.GetSettings();
 
             if (_settings == null)
@@ -43,7 +43,7 @@ namespace BookSync
 
         private void LoadContactsToSync()
         {
-            box.GetItems().Clear();
+            box.Items.Clear();
             bool show;
 
             FriendItem friend;
@@ -78,14 +78,14 @@ namespace BookSync
                     // The lookup by MatchedPhoneId assumes every friend in these lists has a
                     // session entry. GetMatchingPics only adds IDs whose match key is present in
                     // GetSessions.
-                    friend.SetName(SyncClient.GetSessions()[FriendFrom.MatchedPhoneId].GetName());
-                    friend.SetInfo(SyncClient.GetSessions()[FriendFrom.MatchedPhoneId].GetInfo());
+                    friend.User_Name = SyncClient.GetSessions()[FriendFrom.MatchedPhoneId].FullName;
+                    friend.BigImage = SyncClient.GetSessions()[FriendFrom.MatchedPhoneId].GetInfo();
                     if (SyncClient.GetSessions()[FriendFrom.MatchedPhoneId].GetThumbnail() != null)
                     {
-                        friend.SetPicture(SyncClient.GetSessions()[FriendFrom.MatchedPhoneId].GetThumbnail());
+                        friend.Image = SyncClient.GetSessions()[FriendFrom.MatchedPhoneId].GetThumbnail();
                     }
 
-                    box.GetItems().Add(friend);
+                    box.Items.Add(friend);
                 }
             }
 
@@ -107,12 +107,12 @@ namespace BookSync
 
         private void LoadImage()
         {
-            if (_loadFriendIndex >= box.GetItems().Count)
+            if (_loadFriendIndex >= box.Items.Count)
             {
                 return;
             }
 
-            FriendItem friend = (FriendItem)box.GetItems()[_loadFriendIndex];
+            FriendItem friend = (FriendItem)box.Items[_loadFriendIndex];
 
             // A picture is downloaded only when the friend has a square picture URL and the
             // matched contact has no cached thumbnail, so a reload of the list does not fetch
@@ -127,9 +127,9 @@ namespace BookSync
                     // The list may have been cleared and rebuilt on the UI thread while the
                     // download ran. The index is checked again so the write does not go past the
                     // end of the new list.
-                    if (_loadFriendIndex < box.GetItems().Count)
+                    if (_loadFriendIndex < box.Items.Count)
                     {
-                        ((FriendItem)box.GetItems()[_loadFriendIndex]).SetPicture(resized);
+                        ((FriendItem)box.Items[_loadFriendIndex]).Image = resized;
                         SyncClient.GetSessions()[friend.GetFriend().MatchedPhoneId].SetThumbnail(resized);
                     }
                 }
@@ -145,7 +145,7 @@ namespace BookSync
         {
             box.Invalidate();
 
-            if (_loadFriendIndex >= box.GetItems().Count)
+            if (_loadFriendIndex >= box.Items.Count)
             {
                 // Resetting the index ends the chain. A later LoadContactsToSync starts a new pass
                 // from the first item.
@@ -168,7 +168,7 @@ namespace BookSync
                     // stop two downloads from interleaving on it.
                     lock (http)
                     {
-                        http.Open(pictureURL, FetchMode.Get);
+                        http.Request(pictureURL, FetchMode.GET);
                         using (Stream stream = http.GetResponseStream())
                         {
                             pic = new Bitmap(stream); //bitmap is a direct subclass of Image
@@ -226,7 +226,7 @@ namespace BookSync
                         // A contact with no picture URL always needs a picture.
                         SyncClient.bookIds.Add(FriendFrom.Id);
                     }
-                    if (phonefriend.GetName().Length == 0 || phonefriend.GetName() != FriendFrom.Name)
+                    if (phonefriend.FullName.Length == 0 || phonefriend.FullName != FriendFrom.Name)
                     {
                         if (!SyncClient.tagNames.Contains(FriendFrom.Id))
                         {
@@ -235,7 +235,7 @@ namespace BookSync
                     }
                     // The check is a substring test. With a contact key of "03-15" and a friend
                     // birthday of "1980-03-15", the birthday counts as up to date.
-                    if (phonefriend.GetBirthdayKey().Length == 0 || !FriendFrom.Birthday.Contains(phonefriend.GetBirthdayKey()))
+                    if (phonefriend.Birthday.Length == 0 || !FriendFrom.Birthday.Contains(phonefriend.Birthday))
                     {
                         if (!SyncClient.pendingUploads.Contains(FriendFrom.Id))
                         {
@@ -307,11 +307,11 @@ namespace BookSync
                 if (e.X < Screen.PrimaryScreen.Bounds.Width - 30)
                 {
                     // The selected index can be past the end when a tap lands below the last item.
-                    if (box.GetSelectedIndex() >= box.GetItems().Count)
+                    if (box.CurrentLine >= box.Items.Count)
                     {
                         return;
                     }
-                    ((FriendItem)box.GetItems()[box.GetSelectedIndex()]).SetSelected(!((FriendItem)box.GetItems()[box.GetSelectedIndex()]).IsSelected());
+                    ((FriendItem)box.Items[box.CurrentLine]).Selected = !((FriendItem)box.Items[box.CurrentLine]).Selected;
                     box.Invalidate();
                     return;
                 }
@@ -319,7 +319,7 @@ namespace BookSync
             // Taps right of width-30, or exactly at width-65, do nothing.
             if (e.X < Screen.PrimaryScreen.Bounds.Width - 65)
             {
-                if (box.GetSelectedIndex() >= box.GetItems().Count)
+                if (box.CurrentLine >= box.Items.Count)
                 {
                     return;
                 }
@@ -329,37 +329,37 @@ namespace BookSync
 
         private void ShowSingleForm()
         {
-            FriendItem friend = (FriendItem)box.GetItems()[box.GetSelectedIndex()];
+            FriendItem friend = (FriendItem)box.Items[box.CurrentLine];
             ProfileAssets target = SyncClient.GetSessions()[friend.GetFriend().MatchedPhoneId];
 
             formSingle = new FriendSyncForm();
 
-            formSingle.FirstName(friend.GetFriend().Name);
+            formSingle.FirstName = friend.GetFriend().Name;
             // LastName is passed the friend's birthday, and Title and Subtitle carry the contact's
             // name and birthday.
-            formSingle.LastName(friend.GetFriend().Birthday);
-            formSingle.FriendId(friend.GetFriend().Id);
-            formSingle.PictureUrl(friend.GetFriend().PreviewPic);
+            formSingle.LastName = friend.GetFriend().Birthday;
+            formSingle.FriendId = friend.GetFriend().Id;
+            formSingle.PictureUrl = friend.GetFriend().PreviewPic;
 
-            formSingle.Picture(target.GetPicture());
-            formSingle.ContactId(target.GetContactId());
-            formSingle.Title(target.GetName()); //c_name
-            formSingle.Subtitle(target.GetBirthday()); //c_birthday
+            formSingle.Picture = target.GetPicture();
+            formSingle.ContactId = target.ContactId;
+            formSingle.Title = target.FullName; //c_name
+            formSingle.Subtitle = target.GetBirthday(); //c_birthday
 
-            formSingle.Settings(_settings);
-            formSingle.Friend(friend.GetFriend());
+            formSingle.Settings = _settings;
+            formSingle.Friend = friend.GetFriend();
 
             if (SyncClient.bookIds.Contains(friend.GetFriend().Id))
             {
-                formSingle.SyncContacts(true);
+                formSingle.SyncContacts = true;
             }
             if (SyncClient.tagNames.Contains(friend.GetFriend().Id))
             {
-                formSingle.SyncNotes(true);
+                formSingle.SyncNotes = true;
             }
             if (SyncClient.pendingUploads.Contains(friend.GetFriend().Id))
             {
-                formSingle.SyncTasks(true);
+                formSingle.SyncTasks = true;
             }
 
             formSingle.AddCompleted(new EventHandler(formSingle_SingleContactSynced));
@@ -416,7 +416,7 @@ namespace BookSync
         {
             // The match forms hand back a settings object, which replaces this form's copy before
             // the list is rebuilt.
-            _settings = e.Settings();
+            _settings = e.Settings;
             LoadContactsToSync();
             matchForm.Close();
         }
@@ -431,7 +431,7 @@ namespace BookSync
 
         private void manualForm_Updated(object sender, MatchEventArgs e)
         {
-            _settings = e.Settings();
+            _settings = e.Settings;
             LoadContactsToSync();
             manualForm.Close();
         }
@@ -444,12 +444,12 @@ namespace BookSync
             List<SyncBookFriend> SelectedFriends = new List<SyncBookFriend>();
 
             FriendItem friend;
-            foreach (object o in box.GetItems())
+            foreach (object o in box.Items)
             {
                 // Every item in box is assumed to be a FriendItem, since LoadContactsToSync adds
                 // nothing else.
                 friend = o as FriendItem;
-                if (friend.IsSelected())
+                if (friend.Selected)
                 {
                     SelectedFriends.Add(friend.GetFriend());
                 }
@@ -546,7 +546,7 @@ namespace BookSync
             this.panelNoSync = new System.Windows.Forms.Panel();
             this.label1 = new System.Windows.Forms.Label();
             this.lblToSync = new System.Windows.Forms.Label();
-            this.box = new BookSync.FriendListView();
+            this.box = new FriendListView();
             this.panelHasSync.SuspendLayout();
             this.panelNoSync.SuspendLayout();
             this.SuspendLayout();
