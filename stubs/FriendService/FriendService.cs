@@ -8,6 +8,7 @@
 //   /pic/SIZE/ID_VERSION.jpg          a friend's picture, drawn from its data (SIZE square, small or big)
 // A signed call carries session_key and sig, the MD5 hex of its other parameters as name=value,
 // sorted by name, followed by the session's secret. Every failure is answered <error>text</error>.
+// The sessions are kept in DATAFILE.sessions, so that they outlast a restart, as a service's do.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -25,6 +26,7 @@ public static class FriendService
 {
     private static readonly Dictionary<string, bool> tokens = new Dictionary<string, bool>();
     private static readonly Dictionary<string, string> secrets = new Dictionary<string, string>();
+    private static string sessionsFile;
     private static readonly Dictionary<string, int> sizes = new Dictionary<string, int> { { "square", 50 }, { "small", 100 }, { "big", 200 } };
 
     public static void Main(string[] args)
@@ -38,6 +40,14 @@ public static class FriendService
     /// </summary>
     public static HttpListener Start(int port, string dataFile)
     {
+        sessionsFile = dataFile + ".sessions";
+        if (File.Exists(sessionsFile))
+        {
+            foreach (string[] session in File.ReadAllLines(sessionsFile).Select(line => line.Split(' ')))
+            {
+                secrets[session[0]] = session[1];
+            }
+        }
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
@@ -127,6 +137,7 @@ public static class FriendService
                 tokens.Remove(token);
                 string key = Guid.NewGuid().ToString("N");
                 secrets[key] = Guid.NewGuid().ToString("N");
+                File.AppendAllText(sessionsFile, key + " " + secrets[key] + "\n");
                 return new XElement("session", new XAttribute("key", key), new XAttribute("secret", secrets[key]), new XAttribute("uid", (string)user.Attribute("id")));
         }
 

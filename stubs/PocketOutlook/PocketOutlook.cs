@@ -19,7 +19,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook
         public OutlookSession()
         {
             string path = ConfigurationManager.AppSettings["ContactsFile"]
-                ?? Path.Combine(Path.GetDirectoryName(typeof(OutlookSession).Assembly.Location), "contacts.xml");
+                ?? Path.Combine(Path.GetDirectoryName(new Uri(typeof(OutlookSession).Assembly.CodeBase).LocalPath), "contacts.xml");
             foreach (XElement element in XDocument.Load(path).Root.Elements("contact"))
             {
                 contacts.Items.Add(new Contact(path, element));
