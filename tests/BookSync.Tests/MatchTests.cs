@@ -16,7 +16,7 @@ public class MatchTests
     {
         Phone.Run(() =>
         {
-            Phone.Reset(new[] { "1:Anna Berg:1980-03-15", "2:Ben Carter:1975-11-02", "3:Cara Dunn:1990-07-21" }, new[] { "ANNA BERG:", "Ben Carter:", "Cara Dunn:" });
+            Phone.Reset(new[] { "1:Anna Berg:1980-03-15", "2:Ben Carter:1975-11-02", "3:Cara Dunn:1990-07-21" }, new[] { "ANNA BERG:1980-03-15", "Ben Carter:", "Cara Dunn:" });
             SBSettings settings = Phone.SignedIn(0);
             settings.Friends[2].MatchedPhoneId = "2";
             SBSettings.SaveSettings(settings);
@@ -31,6 +31,8 @@ public class MatchTests
 
             Assert.Equal(new[] { "Anna Berg - ANNA BERG" }, shown);
             Assert.Equal(new[] { "1", "", "2" }, Matches());
+            // The new pair needs the name, whose case differs, and not the birthday.
+            Assert.Equal(new[] { true, false }, new[] { SyncClient.tagNames.Contains("1"), SyncClient.pendingUploads.Contains("1") });
             Assert.Equal(new[] { "ANNA BERG", "Ben Carter" }, Phone.Find<FriendListView>(main, "box").Items.Cast<FriendItem>().Select(item => item.User_Name));
             Phone.PicturesLoaded(main).Close();
         });
