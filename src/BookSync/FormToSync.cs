@@ -17,6 +17,7 @@ namespace BookSync
         ContactSyncForm syncForm;
         FriendSyncForm formSingle;
         int _loadFriendIndex = 0;
+        bool _loading = false;
         HttpFetcher http = new HttpFetcher();
 
         public FormToSync()
@@ -100,15 +101,27 @@ namespace BookSync
 
             // Each LoadImage run handles the single item at _loadFriendIndex, then marshals
             // ImageLoaded back to the UI thread, which starts the next thread. So only one
-            // download thread is alive at a time, and the index is walked from 0 upward.
-            Thread t = new Thread(LoadImage);
-            t.Start();
+            // download thread is alive at a time, and the index is walked from 0 upward. A chain
+            // that is still running when the list is rebuilt goes on from the first new item.
+            if (!_loading)
+            {
+                _loading = true;
+                Thread t = new Thread(LoadImage);
+                t.Start();
+            }
         }
 
         private void LoadImage()
         {
             if (_loadFriendIndex >= box.Items.Count)
             {
+                try
+                {
+                    this.Invoke(new EventHandler(ImageLoaded));
+                }
+                catch (InvalidOperationException)
+                {
+                }
                 return;
             }
 
@@ -124,32 +137,47 @@ namespace BookSync
                 if (pic != null)
                 {
                     Image resized = SyncClient.ResizeImage(pic, 32, 32);
+                    pic.Dispose();
                     // The list may have been cleared and rebuilt on the UI thread while the
-                    // download ran. The index is checked again so the write does not go past the
-                    // end of the new list.
-                    if (_loadFriendIndex < box.Items.Count)
+                    // download ran. The picture is kept only while its item is still listed, so
+                    // that it goes to no other friend.
+                    if (box.Items.Contains(friend))
                     {
-                        ((FriendItem)box.Items[_loadFriendIndex]).Image = resized;
+                        friend.Image = resized;
                         SyncClient.GetSessions()[friend.GetFriend().MatchedPhoneId].SetThumbnail(resized);
                     }
                 }
             }
 
-            _loadFriendIndex++;
-            // Invoke blocks this worker until ImageLoaded has run on the UI thread. Drawing and
-            // starting the next thread both happen there.
-            this.Invoke(new EventHandler(ImageLoaded));
+            // Invoke blocks this worker until ImageLoaded has run on the UI thread. Moving on,
+            // drawing and starting the next thread all happen there. A form that has closed
+            // meanwhile makes Invoke throw, and the chain ends with it.
+            try
+            {
+                this.Invoke(new EventHandler(ImageLoaded), friend, EventArgs.Empty);
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
 
         private void ImageLoaded(object sender, EventArgs e)
         {
             box.Invalidate();
 
+            // An item that is no longer listed was replaced by a rebuild, which set the index
+            // back to the first item.
+            if (box.Items.Contains(sender))
+            {
+                _loadFriendIndex++;
+            }
+
             if (_loadFriendIndex >= box.Items.Count)
             {
                 // Resetting the index ends the chain. A later LoadContactsToSync starts a new pass
                 // from the first item.
                 _loadFriendIndex = 0;
+                _loading = false;
                 return;
             }
 
@@ -364,6 +392,7 @@ namespace BookSync
 
             formSingle.AddCompleted(new EventHandler(formSingle_SingleContactSynced));
             formSingle.ShowDialog();
+            formSingle.Dispose();
 
             // The list is rebuilt after the dialog closes as well as on the completed event, so it
             // reflects any changes even if the event never fired.
@@ -469,6 +498,7 @@ namespace BookSync
                 syncForm.AddCompleted(new EventHandler(syncForm_SyncComplete));
                 syncForm.ShowDialog();
             }
+            syncForm.Dispose();
         }
 
         private void syncForm_SyncComplete(object sender, EventArgs e)

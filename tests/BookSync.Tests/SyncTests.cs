@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using BookSync;
 using Microsoft.WindowsMobile.PocketOutlook;
@@ -38,11 +40,18 @@ public class SyncTests
             }
             SBSettings.SaveSettings(settings);
 
-            FormToSync main = Phone.MainScreen();
+            // The list is rebuilt while its first picture is still downloading.
+            FormToSync main = new FormToSync();
+            object download = typeof(FormToSync).GetField("http", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+            Monitor.Enter(download);
+            main.Show();
             FriendListView box = Phone.Find<FriendListView>(main, "box");
             Assert.Equal(new[] { "Ben Carter", "Cara Dunn" }, box.Items.Cast<FriendItem>().Select(item => item.User_Name));
             Phone.Find<CheckBox>(main, "chkNames").CheckState = CheckState.Checked;
             Assert.Equal(new[] { "Ben Carter", "Cara Dunn", "Dan E." }, box.Items.Cast<FriendItem>().Select(item => item.User_Name));
+            Monitor.Exit(download);
+            Phone.PicturesLoaded(main);
+            Assert.All(box.Items.Cast<FriendItem>(), item => Assert.Same(SyncClient.GetSessions()[item.GetFriend().MatchedPhoneId].GetThumbnail(), item.Image));
             Phone.Find<CheckBox>(main, "chkBirthdays").CheckState = CheckState.Checked;
             Assert.Equal(4, box.Items.Count);
             Assert.Equal("There are 4 friends that need to be updated.", Phone.Find<Label>(main, "lblToSync").Text);
