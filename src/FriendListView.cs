@@ -20,9 +20,12 @@ internal sealed class FriendListView : ScrollableItemList
         // Everything is drawn into the off-screen bitmap first, then copied in one step to avoid
         // flicker.
         Graphics g = Graphics.FromImage(DoubleBuffer);
-        g.FillRectangle(
-            new SolidBrush(BackColor), ClientRectangle
-            );
+        using (SolidBrush background = new SolidBrush(BackColor))
+        {
+            g.FillRectangle(
+                background, ClientRectangle
+                );
+        }
 
         
         // Draw the visible portion of the list
@@ -52,16 +55,23 @@ internal sealed class FriendListView : ScrollableItemList
             }
 
             //Border
-            g.DrawLine(new Pen(Color.CornflowerBlue, 2), 0, ypos + 33, ItemWidth - 20, ypos + 33);                  
+            using (Pen border = new Pen(Color.CornflowerBlue, 2))
+            {
+                g.DrawLine(border, 0, ypos + 33, ItemWidth - 20, ypos + 33);
+            }
                 
               //Name text 
             
+            using (Font font = new Font(FontFamily.GenericSerif, 8, FontStyle.Regular))
+            using (SolidBrush text = new SolidBrush(Color.Black))
+            {
                 g.DrawString(
                     ((FriendItem)this.Items[i]).User_Name,
-                    new Font(FontFamily.GenericSerif, 8, FontStyle.Regular),
-                    new SolidBrush(Color.Black),
+                    font,
+                    text,
                     75,
                     ypos + 5);       
+            }
 
             
             // Move down the client area for the next item
@@ -77,9 +87,12 @@ internal sealed class FriendListView : ScrollableItemList
     {
         // Only draws a white border; OnPaint fills the inside, so the background is not erased
         // separately.
-        paintEventArgs.Graphics.DrawRectangle(
-                    new Pen(Color.White),
+        using (Pen border = new Pen(Color.White))
+        {
+            paintEventArgs.Graphics.DrawRectangle(
+                    border,
                     0, 0, ClientSize.Width - 1, ClientSize.Height - 1);
+        }
 	}
     
 }

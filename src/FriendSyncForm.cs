@@ -373,6 +373,7 @@ public sealed class FriendSyncForm : System.Windows.Forms.Form
         {
             // Scaled to 64 by 64 to match the picture boxes.
             picture = SyncClient.ResizeImage(image, 64, 64);
+            image.Dispose();
         }
         else
         {
@@ -392,10 +393,16 @@ public sealed class FriendSyncForm : System.Windows.Forms.Form
         }
 
         // If the form closed while loading, Invoke is skipped, since a disposed control cannot be
-        // marshaled to.
+        // marshaled to. A form that closes after the check makes Invoke throw, and is skipped too.
         if (!IsDisposed)
         {
-            Invoke(new EventHandler(ShowImages));
+            try
+            {
+                Invoke(new EventHandler(ShowImages));
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
     }
 
@@ -471,6 +478,7 @@ public sealed class FriendSyncForm : System.Windows.Forms.Form
         contactSyncForm.UpdatePictures = picturesCheckBox.Checked;
         contactSyncForm.AddCompleted(new EventHandler(contactSyncForm_Completed));
         contactSyncForm.ShowDialog();
+        contactSyncForm.Dispose();
         // ShowDialog blocks until the sync form closes, then this form closes as well.
         Close();
     }
@@ -478,10 +486,12 @@ public sealed class FriendSyncForm : System.Windows.Forms.Form
     private void contactSyncForm_Completed(object sender, EventArgs e)
     {
         contactSyncForm.Close();
-        // Tells the caller the sync is done; with no handlers registered nothing happens.
-        if (completed != null)
+        // Tells the caller the sync is done; with no handlers registered nothing happens. The
+        // handlers are read once, so that one removed meanwhile on another thread is no matter.
+        EventHandler handlers = completed;
+        if (handlers != null)
         {
-            completed(this, new EventArgs());
+            handlers(this, new EventArgs());
         }
     }
 }

@@ -113,6 +113,9 @@ internal partial class ScrollableItemList : System.Windows.Forms.Control
             ClientSize.Width - 20, 0, 20, ClientSize.Height
             );
 
+        // The bitmap of the old size is let go once the new one is made.
+        Bitmap oldBuffer = doubleBuffer;
+
         // The scroll bar appears only when there are more items than whole lines fit; for example
         // 5 lines per page and 6 items shows it.
         if (items.Count > LinesPerPage)
@@ -131,6 +134,10 @@ internal partial class ScrollableItemList : System.Windows.Forms.Control
             scroll.Visible = false;
             scroll.LargeChange = items.Count;
             doubleBuffer = new Bitmap(ClientSize.Width - 1, ClientSize.Height - 2);
+        }
+        if (oldBuffer != null)
+        {
+            oldBuffer.Dispose();
         }
 
         // Maximum is the last item index, and 0 for an empty list: -1 would pull Minimum and Value
