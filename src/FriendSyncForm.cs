@@ -383,9 +383,9 @@ public sealed class FriendSyncForm : System.Windows.Forms.Form
 
         using (OutlookSession session = new OutlookSession())
         {
-            // contactId is looked up in bookCounts to get the position of this contact in the
+            // contactId is looked up in contactIndexes to get the position of this contact in the
             // Contacts list.
-            Contact contact = session.Contacts.Items[SyncClient.bookCounts[contactId]];
+            Contact contact = session.Contacts.Items[SyncClient.contactIndexes[contactId]];
             if (contact.Picture != null)
             {
                 avatar = SyncClient.ResizeImage(contact.Picture, 64, 64);

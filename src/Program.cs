@@ -175,14 +175,14 @@ static class Program
                 return;
             }
 
-            SyncClient.refreshToken = settings.ID;
+            SyncClient.userId = settings.ID;
 
-            SyncClient.accessToken = settings.SessionKey;
+            SyncClient.sessionKey = settings.SessionKey;
 
 
             if (settings.Secret != null)
             {
-                SyncClient.signSecret = settings.Secret;
+                SyncClient.sessionSecret = settings.Secret;
             }
             else
             {
@@ -192,7 +192,7 @@ static class Program
 
             }
 
-            if (!SyncClient.HasValidToken())
+            if (!SyncClient.HasValidSession())
             {
                 MessageBox.Show("Unable to connect to book sync, please try again, else report this as a bug on http://www.support-site.example/contact", "Contact Sync", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 Application.Exit();

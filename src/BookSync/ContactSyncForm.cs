@@ -40,28 +40,28 @@ namespace BookSync
                     labelProgress.Text = "Updating " + friend.Name + "...";
                     labelProgress.Refresh();
 
-                    Contact contact = session.Contacts.Items[SyncClient.bookCounts[friend.MatchedPhoneId]];
+                    Contact contact = session.Contacts.Items[SyncClient.contactIndexes[friend.MatchedPhoneId]];
                     // The contact records the small picture's URL, which the main screen compares
                     // with the friend's to find a picture that changed.
                     if (UpdatePictures && Program.SetBigPicture(contact, friend.Pic_Big))
                     {
                         contact.Body = friend.Pic_small;
                         friend.Pic = friend.Pic_Big;
-                        SyncClient.bookIds.Remove(friend.Id);
+                        SyncClient.pendingPictures.Remove(friend.Id);
                     }
                     if (UpdateNames)
                     {
                         contact.FileAs = friend.Name;
-                        SyncClient.tagNames.Remove(friend.Id);
+                        SyncClient.pendingNames.Remove(friend.Id);
                     }
                     DateTime birthday;
                     if (UpdateBirthdays && DateTime.TryParseExact(friend.Birthday, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out birthday))
                     {
                         contact.Birthday = birthday;
-                        SyncClient.pendingUploads.Remove(friend.Id);
+                        SyncClient.pendingBirthdays.Remove(friend.Id);
                     }
                     contact.Update();
-                    SyncClient.GetSessions()[friend.MatchedPhoneId].Load(contact);
+                    SyncClient.GetContacts()[friend.MatchedPhoneId].Load(contact);
                 }
             }
             SBSettings.SaveSettings(Settings);

@@ -105,9 +105,9 @@ namespace BookSync
             }
 
             // This is only reached with nothing hidden, so row minus one is the contact's position
-            // in session order.
+            // in the store's order.
             ProfileAssets selectedContact =
-                SyncClient.GetSessions().Values.ToArray()[listBoxPhoneContacts.SelectedIndex - 1];
+                SyncClient.GetContacts().Values.ToArray()[listBoxPhoneContacts.SelectedIndex - 1];
 
             for (int i = 0; i < this._settings.Friends.Count; i++)
             {
@@ -145,10 +145,10 @@ namespace BookSync
             if (listBoxFBContacts.SelectedIndex < 0)
                 return;
 
-            // The Keys map visible rows back to session order and Friends positions, so the lookup
+            // The Keys map visible rows back to contact order and Friends positions, so the lookup
             // still works when matched entries are hidden.
             int phoneIndex = this._visiblePhoneContacts[listBoxPhoneContacts.SelectedIndex - 1].Key;
-            ProfileAssets selectedContact = SyncClient.GetSessions().Values.ToArray()[phoneIndex];
+            ProfileAssets selectedContact = SyncClient.GetContacts().Values.ToArray()[phoneIndex];
             SyncBookFriend selectedFriend = null;
             int friendIndex = -1;
             if (listBoxFBContacts.SelectedIndex > 0)
@@ -173,17 +173,17 @@ namespace BookSync
                 {
                     friend.MatchedPhoneId = string.Empty;
 
-                    if (SyncClient.bookIds.Contains(friend.Id))
+                    if (SyncClient.pendingPictures.Contains(friend.Id))
                     {
-                        SyncClient.bookIds.Remove(friend.Id);
+                        SyncClient.pendingPictures.Remove(friend.Id);
                     }
-                    if (SyncClient.pendingUploads.Contains(friend.Id))
+                    if (SyncClient.pendingBirthdays.Contains(friend.Id))
                     {
-                        SyncClient.pendingUploads.Remove(friend.Id);
+                        SyncClient.pendingBirthdays.Remove(friend.Id);
                     }
-                    if (SyncClient.tagNames.Contains(friend.Id))
+                    if (SyncClient.pendingNames.Contains(friend.Id))
                     {
-                        SyncClient.tagNames.Remove(friend.Id);
+                        SyncClient.pendingNames.Remove(friend.Id);
                     }
 
                     // Matched friends are not listed in hide mode, so there is no row to relabel.
@@ -202,18 +202,18 @@ namespace BookSync
 
                 //remove highlight from previous match
                 if (!chkHideMatches.Checked && selectedFriend.MatchedPhoneId.Length > 0 &&
-                    SyncClient.bookCounts.ContainsKey(selectedFriend.MatchedPhoneId))
+                    SyncClient.contactIndexes.ContainsKey(selectedFriend.MatchedPhoneId))
                 {
-                    // bookCounts gives the previous contact's session position. Adding one skips
+                    // contactIndexes gives the previous contact's position. Adding one skips
                     // the blank row, and the row gets its plain name back.
-                    listBoxPhoneContacts.Items[SyncClient.bookCounts[selectedFriend.MatchedPhoneId] + 1] =
-                        SyncClient.GetSessions().Values.ToArray()[SyncClient.bookCounts[selectedFriend.MatchedPhoneId]].FullName;
+                    listBoxPhoneContacts.Items[SyncClient.contactIndexes[selectedFriend.MatchedPhoneId] + 1] =
+                        SyncClient.GetContacts().Values.ToArray()[SyncClient.contactIndexes[selectedFriend.MatchedPhoneId]].FullName;
                 }
 
                 // The friend's old contact is released by this overwrite.
                 selectedFriend.MatchedPhoneId = selectedContact.ContactId;
 
-                ProfileAssets contact = SyncClient.GetSessions()[selectedContact.ContactId];
+                ProfileAssets contact = SyncClient.GetContacts()[selectedContact.ContactId];
                 SyncClient.AddPendingUpdates(selectedFriend, contact);
 
                 if (!chkHideMatches.Checked)
@@ -258,7 +258,7 @@ namespace BookSync
         }
 
         /// <summary>
-        /// Fills the _visible lists, each entry keyed by its position in Friends or in session
+        /// Fills the _visible lists, each entry keyed by its position in Friends or in the store's
         /// order. With hide on, only unmatched friends and contacts with no friend pointing at them
         /// are kept.
         /// </summary>
@@ -275,7 +275,7 @@ namespace BookSync
                 }
                 
                 int j = 0;
-                foreach (ProfileAssets contact in SyncClient.GetSessions().Values)
+                foreach (ProfileAssets contact in SyncClient.GetContacts().Values)
                 {
                     this._visiblePhoneContacts.Add(new KeyValuePair<int, ProfileAssets>(j, contact));
                     j++;
@@ -297,7 +297,7 @@ namespace BookSync
             }
 
             int ck = 0;
-            foreach (var contact in SyncClient.GetSessions().Values)
+            foreach (var contact in SyncClient.GetContacts().Values)
             {
                 if (!matchedIds.Contains(contact.ContactId))
                 {
@@ -327,34 +327,34 @@ namespace BookSync
 
             List<string> usedIds = new List<string>();
 
-            for (int i = 0; i < SyncClient.GetSessions().Count; i++)
+            for (int i = 0; i < SyncClient.GetContacts().Count; i++)
             {
-                if (matchedIds.Contains((SyncClient.GetSessions().Values.ToArray())[i].ContactId))
+                if (matchedIds.Contains((SyncClient.GetContacts().Values.ToArray())[i].ContactId))
                 {
                     // A row is written only when its text differs from the wanted label.
                     if (listBoxPhoneContacts.Items[i + 1].ToString() !=
-                        string.Format("● {0} ✓", (SyncClient.GetSessions().Values.ToArray())[i].FullName))
+                        string.Format("● {0} ✓", (SyncClient.GetContacts().Values.ToArray())[i].FullName))
                     {
                         listBoxPhoneContacts.Items[i + 1] =
-                            "● " + (SyncClient.GetSessions().Values.ToArray())[i].FullName + " ✓";
+                            "● " + (SyncClient.GetContacts().Values.ToArray())[i].FullName + " ✓";
                     }
                 }
                 else
                 {
                     if (listBoxPhoneContacts.Items[i + 1].ToString() !=
-                        string.Format("{0}", (SyncClient.GetSessions().Values.ToArray())[i].FullName))
+                        string.Format("{0}", (SyncClient.GetContacts().Values.ToArray())[i].FullName))
                     {
                         listBoxPhoneContacts.Items[i + 1] =
-                            (SyncClient.GetSessions().Values.ToArray())[i].FullName;
+                            (SyncClient.GetContacts().Values.ToArray())[i].FullName;
                     }
                 }
-                usedIds.Add((SyncClient.GetSessions().Values.ToArray())[i].ContactId);
+                usedIds.Add((SyncClient.GetContacts().Values.ToArray())[i].ContactId);
             }
 
             for (int i = 0; i < this._settings.Friends.Count; i++)
             {
                 // A friend is marked only if its MatchedPhoneId belongs to a contact currently in
-                // the session list. A match to a contact no longer present shows unmarked.
+                // the contacts. A match to a contact no longer present shows unmarked.
                 if (usedIds.Contains(this._settings.Friends[i].MatchedPhoneId))
                 {
                     if (listBoxFBContacts.Items[i + 1].ToString() !=

@@ -55,17 +55,17 @@ namespace BookSync
 
                 // A friend whose picture differs is always listed. Name and birthday differences
                 // only list the friend when the matching checkbox is ticked.
-                if (SyncClient.bookIds.Contains(FriendFrom.Id))
+                if (SyncClient.pendingPictures.Contains(FriendFrom.Id))
                 {
                     show = true;
                 }
                 else
                 {
-                    if (chkNames.Checked && SyncClient.tagNames.Contains(FriendFrom.Id))
+                    if (chkNames.Checked && SyncClient.pendingNames.Contains(FriendFrom.Id))
                     {
                         show = true;
                     }
-                    if (chkBirthdays.Checked && SyncClient.pendingUploads.Contains(FriendFrom.Id))
+                    if (chkBirthdays.Checked && SyncClient.pendingBirthdays.Contains(FriendFrom.Id))
                     {
                         show = true;
                     }
@@ -77,13 +77,13 @@ namespace BookSync
 
                     friend.SetFriend(FriendFrom);
                     // The lookup by MatchedPhoneId assumes every friend in these lists has a
-                    // session entry. GetMatchingPics only adds IDs whose match key is present in
-                    // GetSessions.
-                    friend.User_Name = SyncClient.GetSessions()[FriendFrom.MatchedPhoneId].FullName;
-                    friend.BigImage = SyncClient.GetSessions()[FriendFrom.MatchedPhoneId].GetInfo();
-                    if (SyncClient.GetSessions()[FriendFrom.MatchedPhoneId].GetThumbnail() != null)
+                    // contact. GetMatchingPics only adds IDs whose match key is present in
+                    // GetContacts.
+                    friend.User_Name = SyncClient.GetContacts()[FriendFrom.MatchedPhoneId].FullName;
+                    friend.BigImage = SyncClient.GetContacts()[FriendFrom.MatchedPhoneId].GetInfo();
+                    if (SyncClient.GetContacts()[FriendFrom.MatchedPhoneId].GetThumbnail() != null)
                     {
-                        friend.Image = SyncClient.GetSessions()[FriendFrom.MatchedPhoneId].GetThumbnail();
+                        friend.Image = SyncClient.GetContacts()[FriendFrom.MatchedPhoneId].GetThumbnail();
                     }
 
                     box.Items.Add(friend);
@@ -130,7 +130,7 @@ namespace BookSync
             // A picture is downloaded only when the friend has a square picture URL and the
             // matched contact has no cached thumbnail, so a reload of the list does not fetch
             // again.
-            if (friend.GetFriend().Pic_Square.Length > 0 && SyncClient.GetSessions()[friend.GetFriend().MatchedPhoneId].GetThumbnail() == null)
+            if (friend.GetFriend().Pic_Square.Length > 0 && SyncClient.GetContacts()[friend.GetFriend().MatchedPhoneId].GetThumbnail() == null)
             {
                 Image pic;
                 pic = GetPictureFromURL(friend.GetFriend().Pic_Square);
@@ -144,7 +144,7 @@ namespace BookSync
                     if (box.Items.Contains(friend))
                     {
                         friend.Image = resized;
-                        SyncClient.GetSessions()[friend.GetFriend().MatchedPhoneId].SetThumbnail(resized);
+                        SyncClient.GetContacts()[friend.GetFriend().MatchedPhoneId].SetThumbnail(resized);
                     }
                 }
             }
@@ -216,19 +216,19 @@ namespace BookSync
         {
             // The three ID lists are rebuilt from scratch on each load, so stale entries from an
             // earlier match do not linger.
-            SyncClient.bookIds.Clear();
-            SyncClient.pendingUploads.Clear();
-            SyncClient.tagNames.Clear();
+            SyncClient.pendingPictures.Clear();
+            SyncClient.pendingBirthdays.Clear();
+            SyncClient.pendingNames.Clear();
 
             ProfileAssets phonefriend;
 
             foreach (SyncBookFriend FriendFrom in _settings.Friends)
             {
-                // Friends with an empty match ID, or whose contact is no longer in the sessions,
+                // Friends with an empty match ID, or whose contact is no longer on the phone,
                 // are skipped entirely.
-                if (FriendFrom.MatchedPhoneId.Length > 0 && SyncClient.GetSessions().ContainsKey(FriendFrom.MatchedPhoneId))
+                if (FriendFrom.MatchedPhoneId.Length > 0 && SyncClient.GetContacts().ContainsKey(FriendFrom.MatchedPhoneId))
                 {
-                    phonefriend = SyncClient.GetSessions()[FriendFrom.MatchedPhoneId];
+                    phonefriend = SyncClient.GetContacts()[FriendFrom.MatchedPhoneId];
                     if (phonefriend.GetPictureUrl().Length != 0)
                     {
                         // A contact that has a picture URL is out of date when the URL differs
@@ -236,38 +236,38 @@ namespace BookSync
                         // even if the small URL matches.
                         if (FriendFrom.Pic_small != phonefriend.GetPictureUrl())
                         {
-                            if (!SyncClient.bookIds.Contains(FriendFrom.Id))
+                            if (!SyncClient.pendingPictures.Contains(FriendFrom.Id))
                             {
-                                SyncClient.bookIds.Add(FriendFrom.Id);
+                                SyncClient.pendingPictures.Add(FriendFrom.Id);
                             }
                         }
                         else if (FriendFrom.Pic != FriendFrom.Pic_Big)
                         {
-                            if (!SyncClient.bookIds.Contains(FriendFrom.Id))
+                            if (!SyncClient.pendingPictures.Contains(FriendFrom.Id))
                             {
-                                SyncClient.bookIds.Add(FriendFrom.Id);
+                                SyncClient.pendingPictures.Add(FriendFrom.Id);
                             }
                         }
                     }
                     else
                     {
                         // A contact with no picture URL always needs a picture.
-                        SyncClient.bookIds.Add(FriendFrom.Id);
+                        SyncClient.pendingPictures.Add(FriendFrom.Id);
                     }
                     if (phonefriend.FullName.Length == 0 || phonefriend.FullName != FriendFrom.Name)
                     {
-                        if (!SyncClient.tagNames.Contains(FriendFrom.Id))
+                        if (!SyncClient.pendingNames.Contains(FriendFrom.Id))
                         {
-                            SyncClient.tagNames.Add(FriendFrom.Id);
+                            SyncClient.pendingNames.Add(FriendFrom.Id);
                         }
                     }
                     // The check is a substring test. With a contact key of "03-15" and a friend
                     // birthday of "1980-03-15", the birthday counts as up to date.
                     if (phonefriend.Birthday.Length == 0 || !FriendFrom.Birthday.Contains(phonefriend.Birthday))
                     {
-                        if (!SyncClient.pendingUploads.Contains(FriendFrom.Id))
+                        if (!SyncClient.pendingBirthdays.Contains(FriendFrom.Id))
                         {
-                            SyncClient.pendingUploads.Add(FriendFrom.Id);
+                            SyncClient.pendingBirthdays.Add(FriendFrom.Id);
                         }
                     }
                 }
@@ -278,13 +278,13 @@ namespace BookSync
         {
 
             // Merges the three ID lists without duplicates, so the count is of distinct friends.
-            // With bookIds {a,b} and tagNames {b,c} and names shown, the count is 3.
+            // With pendingPictures {a,b} and pendingNames {b,c} and names shown, the count is 3.
             List<string> final = new List<string>();
-            final.AddRange(SyncClient.bookIds.ToArray());
+            final.AddRange(SyncClient.pendingPictures.ToArray());
 
             if (chkNames.Checked)
             {
-                foreach (String FriendID in SyncClient.tagNames)
+                foreach (String FriendID in SyncClient.pendingNames)
                 {
                     if (!final.Contains(FriendID))
                     {
@@ -295,7 +295,7 @@ namespace BookSync
 
             if (chkBirthdays.Checked)
             {
-                foreach (String FriendID in SyncClient.pendingUploads)
+                foreach (String FriendID in SyncClient.pendingBirthdays)
                 {
                     if (!final.Contains(FriendID))
                     {
@@ -358,7 +358,7 @@ namespace BookSync
         private void ShowSingleForm()
         {
             FriendItem friend = (FriendItem)box.Items[box.CurrentLine];
-            ProfileAssets target = SyncClient.GetSessions()[friend.GetFriend().MatchedPhoneId];
+            ProfileAssets target = SyncClient.GetContacts()[friend.GetFriend().MatchedPhoneId];
 
             formSingle = new FriendSyncForm();
 
@@ -377,15 +377,15 @@ namespace BookSync
             formSingle.Settings = _settings;
             formSingle.Friend = friend.GetFriend();
 
-            if (SyncClient.bookIds.Contains(friend.GetFriend().Id))
+            if (SyncClient.pendingPictures.Contains(friend.GetFriend().Id))
             {
                 formSingle.SyncContacts = true;
             }
-            if (SyncClient.tagNames.Contains(friend.GetFriend().Id))
+            if (SyncClient.pendingNames.Contains(friend.GetFriend().Id))
             {
                 formSingle.SyncNotes = true;
             }
-            if (SyncClient.pendingUploads.Contains(friend.GetFriend().Id))
+            if (SyncClient.pendingBirthdays.Contains(friend.GetFriend().Id))
             {
                 formSingle.SyncTasks = true;
             }

@@ -35,7 +35,7 @@ namespace BookSync
                 {
                     continue;
                 }
-                foreach (ProfileAssets contact in SyncClient.GetSessions().Values)
+                foreach (ProfileAssets contact in SyncClient.GetContacts().Values)
                 {
                     if (string.Equals(contact.FullName, friend.Name, StringComparison.OrdinalIgnoreCase)
                         && !Settings.Friends.Exists(paired => paired.MatchedPhoneId == contact.ContactId))

@@ -23,10 +23,10 @@ namespace BookSync
             Refresh();
 
             SBSettings settings = SBSettings.GetSettings() ?? new SBSettings();
-            SyncClient.refreshToken = settings.ID;
-            SyncClient.accessToken = settings.SessionKey;
-            SyncClient.signSecret = settings.Secret;
-            if (settings.SessionKey == null || !SyncClient.HasValidToken())
+            SyncClient.userId = settings.ID;
+            SyncClient.sessionKey = settings.SessionKey;
+            SyncClient.sessionSecret = settings.Secret;
+            if (settings.SessionKey == null || !SyncClient.HasValidSession())
             {
                 string token = SyncClient.CreateToken();
                 if (new LoginBrowserForm(SyncClient.LoginUrl(token)).ShowDialog() != DialogResult.OK)
@@ -36,9 +36,9 @@ namespace BookSync
                     return;
                 }
                 SyncClient.GetSession(token);
-                settings.ID = SyncClient.refreshToken;
-                settings.SessionKey = SyncClient.accessToken;
-                settings.Secret = SyncClient.signSecret;
+                settings.ID = SyncClient.userId;
+                settings.SessionKey = SyncClient.sessionKey;
+                settings.Secret = SyncClient.sessionSecret;
             }
 
             // A known friend keeps its match and the picture last put into its contact, and takes

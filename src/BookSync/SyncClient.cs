@@ -25,41 +25,41 @@ namespace BookSync
         /// <summary>
         /// The signed-in user's id.
         /// </summary>
-        public static string refreshToken;
+        public static string userId;
 
         /// <summary>
         /// The session key, which every call after sign-in carries.
         /// </summary>
-        public static string accessToken;
+        public static string sessionKey;
 
         /// <summary>
         /// The session's secret, which signs every call after sign-in.
         /// </summary>
-        public static string signSecret;
+        public static string sessionSecret;
 
         public static List<SyncBookFriend> friends = new List<SyncBookFriend>();
 
         /// <summary>
         /// Friends whose contact needs the picture.
         /// </summary>
-        public static List<string> bookIds = new List<string>();
+        public static List<string> pendingPictures = new List<string>();
 
         /// <summary>
         /// Friends whose contact needs the name.
         /// </summary>
-        public static List<string> tagNames = new List<string>();
+        public static List<string> pendingNames = new List<string>();
 
         /// <summary>
         /// Friends whose contact needs the birthday.
         /// </summary>
-        public static List<string> pendingUploads = new List<string>();
+        public static List<string> pendingBirthdays = new List<string>();
 
         /// <summary>
         /// Each contact's position in the store, by ItemId text.
         /// </summary>
-        public static Dictionary<string, int> bookCounts = new Dictionary<string, int>();
+        public static Dictionary<string, int> contactIndexes = new Dictionary<string, int>();
 
-        private static Dictionary<string, ProfileAssets> sessions;
+        private static Dictionary<string, ProfileAssets> contacts;
         private static HttpFetcher http = new HttpFetcher();
 
         public static string CreateToken()
@@ -81,19 +81,19 @@ namespace BookSync
         public static void GetSession(string token)
         {
             XmlElement session = Call("auth.getSession", false, "token", token);
-            refreshToken = session.GetAttribute("uid");
-            accessToken = session.GetAttribute("key");
-            signSecret = session.GetAttribute("secret");
+            userId = session.GetAttribute("uid");
+            sessionKey = session.GetAttribute("key");
+            sessionSecret = session.GetAttribute("secret");
         }
 
         /// <summary>
         /// Whether the service still takes the session, for the same user.
         /// </summary>
-        public static bool HasValidToken()
+        public static bool HasValidSession()
         {
             try
             {
-                return Call("users.getLoggedInUser", true).InnerText == refreshToken;
+                return Call("users.getLoggedInUser", true).InnerText == userId;
             }
             catch (WebException)
             {
@@ -122,24 +122,24 @@ namespace BookSync
         /// The phone's contacts by ItemId text, in the store's order; read once, so that the
         /// thumbnails kept on them stay.
         /// </summary>
-        public static Dictionary<string, ProfileAssets> GetSessions()
+        public static Dictionary<string, ProfileAssets> GetContacts()
         {
-            if (sessions == null)
+            if (contacts == null)
             {
-                sessions = new Dictionary<string, ProfileAssets>();
-                bookCounts.Clear();
+                contacts = new Dictionary<string, ProfileAssets>();
+                contactIndexes.Clear();
                 using (OutlookSession outlook = new OutlookSession())
                 {
                     foreach (Contact contact in outlook.Contacts.Items)
                     {
                         ProfileAssets assets = new ProfileAssets();
                         assets.Load(contact);
-                        bookCounts[assets.ContactId] = sessions.Count;
-                        sessions[assets.ContactId] = assets;
+                        contactIndexes[assets.ContactId] = contacts.Count;
+                        contacts[assets.ContactId] = assets;
                     }
                 }
             }
-            return sessions;
+            return contacts;
         }
 
         /// <summary>
@@ -148,18 +148,18 @@ namespace BookSync
         /// </summary>
         public static void AddPendingUpdates(SyncBookFriend friend, ProfileAssets contact)
         {
-            if (!bookIds.Contains(friend.Id))
+            if (!pendingPictures.Contains(friend.Id))
             {
-                bookIds.Add(friend.Id);
+                pendingPictures.Add(friend.Id);
             }
 
             // The name is flagged for update when the contact has no name or it differs from
             // the friend's name.
             if (contact.FullName.Length == 0 || contact.FullName != friend.Name)
             {
-                if (!tagNames.Contains(friend.Id))
+                if (!pendingNames.Contains(friend.Id))
                 {
-                    tagNames.Add(friend.Id);
+                    pendingNames.Add(friend.Id);
                 }
             }
 
@@ -167,9 +167,9 @@ namespace BookSync
             // not contain it.
             if (contact.Birthday.Length == 0 || !friend.Birthday.Contains(contact.Birthday))
             {
-                if (!pendingUploads.Contains(friend.Id))
+                if (!pendingBirthdays.Contains(friend.Id))
                 {
-                    pendingUploads.Add(friend.Id);
+                    pendingBirthdays.Add(friend.Id);
                 }
             }
         }
@@ -199,13 +199,13 @@ namespace BookSync
             }
             if (signed)
             {
-                query["session_key"] = accessToken;
+                query["session_key"] = sessionKey;
                 StringBuilder text = new StringBuilder();
                 foreach (KeyValuePair<string, string> parameter in query)
                 {
                     text.Append(parameter.Key).Append('=').Append(parameter.Value);
                 }
-                text.Append(signSecret);
+                text.Append(sessionSecret);
                 byte[] hash = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(text.ToString()));
                 query["sig"] = BitConverter.ToString(hash).Replace("-", string.Empty).ToLowerInvariant();
             }

@@ -32,7 +32,7 @@ public class MatchTests
             Assert.Equal(new[] { "Anna Berg - ANNA BERG" }, shown);
             Assert.Equal(new[] { "1", "", "2" }, Matches());
             // The new pair needs the name, whose case differs, and not the birthday.
-            Assert.Equal(new[] { true, false }, new[] { SyncClient.tagNames.Contains("1"), SyncClient.pendingUploads.Contains("1") });
+            Assert.Equal(new[] { true, false }, new[] { SyncClient.pendingNames.Contains("1"), SyncClient.pendingBirthdays.Contains("1") });
             Assert.Equal(new[] { "ANNA BERG", "Ben Carter" }, Phone.Find<FriendListView>(main, "box").Items.Cast<FriendItem>().Select(item => item.User_Name));
             Phone.PicturesLoaded(main).Close();
         });

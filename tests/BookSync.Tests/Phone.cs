@@ -91,7 +91,7 @@ internal static class Phone
     /// </summary>
     public static void NewRun()
     {
-        typeof(SyncClient).GetField("sessions", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(SyncClient).GetField("contacts", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
     }
 
@@ -107,7 +107,7 @@ internal static class Phone
         signIn.GetResponse().Close();
         SyncClient.GetSession(token);
         SyncClient.ReloadFriends();
-        SBSettings settings = new SBSettings { ID = SyncClient.refreshToken, SessionKey = SyncClient.accessToken, Secret = SyncClient.signSecret };
+        SBSettings settings = new SBSettings { ID = SyncClient.userId, SessionKey = SyncClient.sessionKey, Secret = SyncClient.sessionSecret };
         settings.Friends.AddRange(SyncClient.friends);
         for (int i = 0; i < matched; i++)
         {
@@ -176,7 +176,7 @@ internal static class Phone
     public static FormToSync PicturesLoaded(FormToSync main)
     {
         FriendListView box = Find<FriendListView>(main, "box");
-        PumpUntil(() => box.Items.Cast<FriendItem>().All(item => SyncClient.GetSessions()[item.GetFriend().MatchedPhoneId].GetThumbnail() != null));
+        PumpUntil(() => box.Items.Cast<FriendItem>().All(item => SyncClient.GetContacts()[item.GetFriend().MatchedPhoneId].GetThumbnail() != null));
         Stopwatch watch = Stopwatch.StartNew();
         PumpUntil(() => watch.ElapsedMilliseconds > 300);
         return main;

@@ -49,13 +49,13 @@ public class StartTests
             Phone.Reset(new string[0], new string[0]);
             Assert.Throws<WebException>(() => SyncClient.GetSession(SyncClient.CreateToken()));
             Phone.SignedIn(0);
-            Assert.True(SyncClient.HasValidToken());
-            string secret = SyncClient.signSecret;
-            SyncClient.signSecret = "wrong";
-            Assert.False(SyncClient.HasValidToken());
-            SyncClient.signSecret = secret;
-            SyncClient.accessToken = "unknown";
-            Assert.False(SyncClient.HasValidToken());
+            Assert.True(SyncClient.HasValidSession());
+            string secret = SyncClient.sessionSecret;
+            SyncClient.sessionSecret = "wrong";
+            Assert.False(SyncClient.HasValidSession());
+            SyncClient.sessionSecret = secret;
+            SyncClient.sessionKey = "unknown";
+            Assert.False(SyncClient.HasValidSession());
         });
     }
 

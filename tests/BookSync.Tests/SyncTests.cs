@@ -51,7 +51,7 @@ public class SyncTests
             Assert.Equal(new[] { "Ben Carter", "Cara Dunn", "Dan E." }, box.Items.Cast<FriendItem>().Select(item => item.User_Name));
             Monitor.Exit(download);
             Phone.PicturesLoaded(main);
-            Assert.All(box.Items.Cast<FriendItem>(), item => Assert.Same(SyncClient.GetSessions()[item.GetFriend().MatchedPhoneId].GetThumbnail(), item.Image));
+            Assert.All(box.Items.Cast<FriendItem>(), item => Assert.Same(SyncClient.GetContacts()[item.GetFriend().MatchedPhoneId].GetThumbnail(), item.Image));
             Phone.Find<CheckBox>(main, "chkBirthdays").CheckState = CheckState.Checked;
             Assert.Equal(4, box.Items.Count);
             Assert.Equal("There are 4 friends that need to be updated.", Phone.Find<Label>(main, "lblToSync").Text);
