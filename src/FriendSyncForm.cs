@@ -38,8 +38,8 @@ public sealed class FriendSyncForm : System.Windows.Forms.Form
     private SBSettings settings;
     private ContactSyncForm contactSyncForm;
     private string friendId;
-    private string firstName;
-    private string lastName;
+    private string friendName;
+    private string friendBirthday;
     private string pictureUrl;
     private SyncBookFriend friend;
     private Image picture;
@@ -47,9 +47,9 @@ public sealed class FriendSyncForm : System.Windows.Forms.Form
     private string title;
     private string subtitle;
     private Image avatar;
-    private bool syncContacts;
-    private bool syncNotes;
-    private bool syncTasks;
+    private bool syncPicture;
+    private bool syncName;
+    private bool syncBirthday;
     private HttpFetcher fetcher = new HttpFetcher();
 
     public FriendSyncForm()
@@ -272,16 +272,16 @@ public sealed class FriendSyncForm : System.Windows.Forms.Form
         set { friendId = value; }
     }
 
-    public string FirstName
+    public string FriendName
     {
-        get { return firstName; }
-        set { firstName = value; }
+        get { return friendName; }
+        set { friendName = value; }
     }
 
-    public string LastName
+    public string FriendBirthday
     {
-        get { return lastName; }
-        set { lastName = value; }
+        get { return friendBirthday; }
+        set { friendBirthday = value; }
     }
 
     public string PictureUrl
@@ -343,22 +343,22 @@ public sealed class FriendSyncForm : System.Windows.Forms.Form
         set { avatar = value; }
     }
 
-    public bool SyncContacts
+    public bool SyncPicture
     {
-        get { return syncContacts; }
-        set { syncContacts = value; }
+        get { return syncPicture; }
+        set { syncPicture = value; }
     }
 
-    public bool SyncNotes
+    public bool SyncName
     {
-        get { return syncNotes; }
-        set { syncNotes = value; }
+        get { return syncName; }
+        set { syncName = value; }
     }
 
-    public bool SyncTasks
+    public bool SyncBirthday
     {
-        get { return syncTasks; }
-        set { syncTasks = value; }
+        get { return syncBirthday; }
+        set { syncBirthday = value; }
     }
 
     /// <summary>
@@ -445,17 +445,17 @@ public sealed class FriendSyncForm : System.Windows.Forms.Form
         contactTitleLabel.Text = Title;
         contactSubtitleLabel.Text = Subtitle;
         contactPictureBox.Image = Avatar;
-        friendFirstNameLabel.Text = FirstName;
-        friendLastNameLabel.Text = LastName;
+        friendFirstNameLabel.Text = FriendName;
+        friendLastNameLabel.Text = FriendBirthday;
         friendPictureBox.Image = Picture;
-        picturesCheckBox.Checked = SyncContacts;
-        namesCheckBox.Checked = SyncNotes;
-        birthdaysCheckBox.Checked = SyncTasks;
+        picturesCheckBox.Checked = SyncPicture;
+        namesCheckBox.Checked = SyncName;
+        birthdaysCheckBox.Checked = SyncBirthday;
         // An option the caller disabled stays unchecked and greyed out, so the user cannot turn it
         // on.
-        picturesCheckBox.Enabled = SyncContacts;
-        namesCheckBox.Enabled = SyncNotes;
-        birthdaysCheckBox.Enabled = SyncTasks;
+        picturesCheckBox.Enabled = SyncPicture;
+        namesCheckBox.Enabled = SyncName;
+        birthdaysCheckBox.Enabled = SyncBirthday;
 
         // Images load in the background so the form shows at once with placeholders.
         Thread loader = new Thread(new ThreadStart(LoadImages));

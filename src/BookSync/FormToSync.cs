@@ -362,10 +362,9 @@ namespace BookSync
 
             formSingle = new FriendSyncForm();
 
-            formSingle.FirstName = friend.GetFriend().Name;
-            // LastName is passed the friend's birthday, and Title and Subtitle carry the contact's
-            // name and birthday.
-            formSingle.LastName = friend.GetFriend().Birthday;
+            formSingle.FriendName = friend.GetFriend().Name;
+            // Title and Subtitle carry the contact's name and birthday.
+            formSingle.FriendBirthday = friend.GetFriend().Birthday;
             formSingle.FriendId = friend.GetFriend().Id;
             formSingle.PictureUrl = friend.GetFriend().PreviewPic;
 
@@ -379,15 +378,15 @@ namespace BookSync
 
             if (SyncClient.pendingPictures.Contains(friend.GetFriend().Id))
             {
-                formSingle.SyncContacts = true;
+                formSingle.SyncPicture = true;
             }
             if (SyncClient.pendingNames.Contains(friend.GetFriend().Id))
             {
-                formSingle.SyncNotes = true;
+                formSingle.SyncName = true;
             }
             if (SyncClient.pendingBirthdays.Contains(friend.GetFriend().Id))
             {
-                formSingle.SyncTasks = true;
+                formSingle.SyncBirthday = true;
             }
 
             formSingle.AddCompleted(new EventHandler(formSingle_SingleContactSynced));
