@@ -61,7 +61,7 @@ internal partial class ScrollableItemList
     /// <summary>
     /// Moves to the line and scrolls it onto the page, no further than the last page.
     /// </summary>
-    private void scroll_ValueChanged(int line)
+    private void MoveToLine(int line)
     {
         SetCurrentLine(line);
         int top = Math.Min(Math.Max(scroll.Value, line - LinesPerPage + 1), line);

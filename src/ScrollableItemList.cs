@@ -29,7 +29,7 @@ internal partial class ScrollableItemList : System.Windows.Forms.Control
     {
         // Compute the line clicked on
 		int line = scroll.Value + e.Y / LineHeight;
-	    scroll_ValueChanged(line);
+	    MoveToLine(line);
         Refresh();	
  
     }
@@ -51,7 +51,7 @@ internal partial class ScrollableItemList : System.Windows.Forms.Control
                 {
                     // Push with the down arrow
 					int line = CurrentLine + 1;
-					scroll_ValueChanged(line);
+					MoveToLine(line);
                     SetCurrentLine(line);
                     Refresh();
 
@@ -63,7 +63,7 @@ internal partial class ScrollableItemList : System.Windows.Forms.Control
                 {
                     // Pull with the up arrow
                     int line = CurrentLine - 1;
-					scroll_ValueChanged(line);
+					MoveToLine(line);
                     SetCurrentLine(line);
 					Refresh();
                 }
@@ -71,26 +71,26 @@ internal partial class ScrollableItemList : System.Windows.Forms.Control
 
             case Keys.PageDown:
                 // Clamped so a page jump near the end lands on the last item instead of past it.
-                scroll_ValueChanged(Math.Min(scroll.Maximum, CurrentLine + LinesPerPage));
+                MoveToLine(Math.Min(scroll.Maximum, CurrentLine + LinesPerPage));
                 SetCurrentLine(CurrentLine);
                 Refresh();
                 break;
 
             case Keys.PageUp:
-                scroll_ValueChanged(Math.Max(scroll.Minimum, CurrentLine - LinesPerPage));
+                MoveToLine(Math.Max(scroll.Minimum, CurrentLine - LinesPerPage));
                 SetCurrentLine(CurrentLine);
                 Refresh();
                 break;
 
             case Keys.End:
                 // With an empty list this passes -1.
-                scroll_ValueChanged(items.Count - 1);
+                MoveToLine(items.Count - 1);
                 SetCurrentLine(CurrentLine);
                 Refresh();
                 break;
 
             case Keys.Home:
-				scroll_ValueChanged(0);
+				MoveToLine(0);
                 SetCurrentLine(CurrentLine);
                 Refresh();
                 break;
