@@ -169,7 +169,7 @@ namespace BookSync
             int k = 0;
             foreach (SyncBookFriend friend in this._settings.Friends)
             {
-                if (friend.MatchedPhoneId == (selectedContact.ContactId).ToString())
+                if (friend.MatchedPhoneId == selectedContact.ContactId)
                 {
                     friend.MatchedPhoneId = string.Empty;
 
