@@ -5,13 +5,13 @@ public sealed class FriendItem
     private BookSync.SyncBookFriend _Friend;
 
     private Image _Image;
-    private Image _BigImage;
+    private Image _ContactImage;
 
     /// <summary>
     /// Friends start out selected, so they are included until the user clears the check mark.
     /// </summary>
     private bool _Selected = true;
-    private string upic = string.Empty;
+    private string _UserName = string.Empty;
 
     public BookSync.SyncBookFriend GetFriend()
     {
@@ -35,10 +35,10 @@ public sealed class FriendItem
     /// <summary>
     /// The matched contact's own picture; a placeholder where it has none.
     /// </summary>
-    public Image BigImage
+    public Image ContactImage
     {
-        get { return _BigImage ?? Resources2.NoAvatar; }
-        set { _BigImage = value; }
+        get { return _ContactImage ?? Resources2.NoAvatar; }
+        set { _ContactImage = value; }
     }
 
     public bool Selected
@@ -52,7 +52,7 @@ public sealed class FriendItem
     /// </summary>
     public string User_Name
     {
-        get { return upic; }
-        set { upic = value; }
+        get { return _UserName; }
+        set { _UserName = value; }
     }
 }

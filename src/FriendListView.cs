@@ -38,7 +38,7 @@ internal sealed class FriendListView : ScrollableItemList
                 5, ypos);
 
             g.DrawImage(
-                ((FriendItem)this.Items[i]).BigImage,
+                ((FriendItem)this.Items[i]).ContactImage,
                 5 + 34, ypos);
             
            // Check Mark

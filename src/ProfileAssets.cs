@@ -36,7 +36,7 @@ internal sealed class ProfileAssets
     /// <summary>
     /// The contact's birthday as "03-15"; empty when it has none.
     /// </summary>
-    public string Birthday
+    public string BirthdayKey
     {
         get { return _BirthdayKey; }
     }
@@ -68,7 +68,7 @@ internal sealed class ProfileAssets
     /// <summary>
     /// The contact's own picture at 32x32; null when it has none.
     /// </summary>
-    public Image GetInfo()
+    public Image GetSmallPicture()
     {
         return _Image;
     }

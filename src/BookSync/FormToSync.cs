@@ -80,7 +80,7 @@ namespace BookSync
                     // contact. GetMatchingPics only adds IDs whose match key is present in
                     // GetContacts.
                     friend.User_Name = SyncClient.GetContacts()[FriendFrom.MatchedPhoneId].FullName;
-                    friend.BigImage = SyncClient.GetContacts()[FriendFrom.MatchedPhoneId].GetInfo();
+                    friend.ContactImage = SyncClient.GetContacts()[FriendFrom.MatchedPhoneId].GetSmallPicture();
                     if (SyncClient.GetContacts()[FriendFrom.MatchedPhoneId].GetThumbnail() != null)
                     {
                         friend.Image = SyncClient.GetContacts()[FriendFrom.MatchedPhoneId].GetThumbnail();
@@ -263,7 +263,7 @@ namespace BookSync
                     }
                     // The check is a substring test. With a contact key of "03-15" and a friend
                     // birthday of "1980-03-15", the birthday counts as up to date.
-                    if (phonefriend.Birthday.Length == 0 || !FriendFrom.Birthday.Contains(phonefriend.Birthday))
+                    if (phonefriend.BirthdayKey.Length == 0 || !FriendFrom.Birthday.Contains(phonefriend.BirthdayKey))
                     {
                         if (!SyncClient.pendingBirthdays.Contains(FriendFrom.Id))
                         {

@@ -165,7 +165,7 @@ namespace BookSync
 
             // The birthday is flagged when the contact has none or the friend's birthday does
             // not contain it.
-            if (contact.Birthday.Length == 0 || !friend.Birthday.Contains(contact.Birthday))
+            if (contact.BirthdayKey.Length == 0 || !friend.Birthday.Contains(contact.BirthdayKey))
             {
                 if (!pendingBirthdays.Contains(friend.Id))
                 {
